@@ -1,0 +1,22 @@
+using UnityEngine;
+
+[System.Serializable]
+
+public class destroy : MonoBehaviour {
+	public object iepure;
+// Use this for initialization
+	public virtual void Start () {
+
+	}
+	
+	// Update is called once per frame
+	public virtual void Update () {
+	
+	}
+
+	public virtual void OnTriggerEnter2D ( Collider2D iepure  ) 
+	{
+		Destroy(iepure.gameObject);
+	}
+
+}
