@@ -35,6 +35,10 @@ public class Zombie : MonoBehaviour {
 			Destroy(iepure.gameObject);
 			if(health <= 0)
 			{
+				if(!dead)
+				{
+					pizza.score = pizza.score + 1;
+				}
 				dead = true;
 				gameObject.tag = "Revivable";
 				anim.SetInteger("state", 2);
