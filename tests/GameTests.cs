@@ -126,6 +126,7 @@ public class GameTests {
 		Run("shoot 240 " + zombie.transform.position.y);
 		Assert.Equal(2, zombie.GetComponent<Animator>().GetInteger("state"));
 		Assert.Equal("Revivable", zombie.tag);
+		Assert.False(Shown("Shot"));
 		Assert.Equal(1, pizza.score);
 		Assert.Equal("1", Get<GUIText>("score_1").text);
 		Assert.Equal("1", Get<GUIText>("score_2").text);
