@@ -260,7 +260,7 @@ namespace UnityEngine {
 			mousePosition = position;
 			touchCount = 1;
 			touch.phase = TouchPhase.Began;
-			if (Physics.Raycast(new Ray { origin = position }, out RaycastHit hit))
+			if (Physics.Raycast(Camera.main.ScreenPointToRay(position), out RaycastHit hit))
 			{
 				hit.collider.gameObject.SendMessage("OnMouseDown", null);
 			}
