@@ -14,7 +14,6 @@ public static class Program {
 		{
 			Run(line);
 		}
-		Application.Quit();
 	}
 
 	public static void Load(int level)
@@ -66,8 +65,7 @@ public static class Program {
 				+ (g.GetComponent<Animator>() is Animator anim ? " state " + anim.GetInteger("state") : "")
 				+ (g.GetComponent<AudioSource>() is AudioSource audio ? $" volume {audio.volume:0.##}" + (audio.isPlaying ? " playing" : "") : "")
 				+ (g.GetComponent<Slider>() is Slider slider ? $" slider {slider.normalizedValue:0.##}" : "")
-				+ (turn != 0 ? $" rotation {turn:0.#}" : "")
-				+ (g.tag != "Untagged" ? " tag " + g.tag : ""));
+				+ (turn != 0 ? $" rotation {turn:0.#}" : ""));
 		}
 		Console.WriteLine();
 	}

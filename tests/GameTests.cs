@@ -36,6 +36,7 @@ public class GameTests {
 	public void Volumes_go_to_the_prefs_back_onto_the_sliders_and_into_the_game()
 	{
 		Program.Load(0);
+		Assert.Equal(1f, Get<AudioSource>("music_1").volume);
 		Run("tap options", "music 0.3", "sound 0.6");
 		Assert.Equal(0.3f, Get<AudioSource>("music_1").volume);
 		Program.Load(0);

@@ -321,7 +321,7 @@ namespace UnityEngine {
 	public static class PlayerPrefs {
 		static Dictionary<string, float> prefs = new Dictionary<string, float>();
 
-		public static float GetFloat(string key) => prefs.GetValueOrDefault(key);
+		public static float GetFloat(string key, float defaultValue = 0) => prefs.GetValueOrDefault(key, defaultValue);
 		public static void SetFloat(string key, float value) => prefs[key] = value;
 		public static int GetInt(string key) => (int)GetFloat(key);
 		public static void SetInt(string key, int value) => SetFloat(key, value);

@@ -31,8 +31,8 @@ public class main_menu : MonoBehaviour {
 
 	// Use this for initialization
 	public virtual void Awake () {
-		musicSlider.normalizedValue = PlayerPrefs.GetFloat("music");
-		soundSlider.normalizedValue = PlayerPrefs.GetFloat("sound");
+		musicSlider.normalizedValue = PlayerPrefs.GetFloat("music", 1f);
+		soundSlider.normalizedValue = PlayerPrefs.GetFloat("sound", 1f);
 	}
 
 	public virtual void Start () 

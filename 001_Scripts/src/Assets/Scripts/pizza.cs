@@ -36,7 +36,7 @@ public class pizza : MonoBehaviour {
 	// Use this for initialization
 	public virtual void Start()
 	{
-		((GameObject.Find("music_1").GetComponent(typeof(AudioSource))) as AudioSource).volume = PlayerPrefs.GetFloat("music");
+		((GameObject.Find("music_1").GetComponent(typeof(AudioSource))) as AudioSource).volume = PlayerPrefs.GetFloat("music", 1f);
 		score1GUI = GameObject.Find("score_1").guiText;
 		score2GUI = GameObject.Find("score_2").guiText;
 		OTWait = true;
