@@ -3,7 +3,7 @@ using System.Collections;
 
 [System.Serializable]
 public class Zombie : MonoBehaviour {
-	public object iepure;
+	public object other;
 	public int health;
 	public float speed;
 	public Animator anim;
@@ -27,12 +27,12 @@ public class Zombie : MonoBehaviour {
 		}
 	}
 
-	public virtual IEnumerator OnTriggerEnter2D ( Collider2D iepure  ) 
+	public virtual IEnumerator OnTriggerEnter2D ( Collider2D other  ) 
 	{
-		if(iepure.tag == "Shot")
+		if(other.tag == "Shot")
 		{
 			health = health - 1;
-			Destroy(iepure.gameObject);
+			Destroy(other.gameObject);
 			if(health <= 0)
 			{
 				if(!dead)

@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 
 public class destroy : MonoBehaviour {
-	public object iepure;
+	public object other;
 // Use this for initialization
 	public virtual void Start () {
 
@@ -14,9 +14,9 @@ public class destroy : MonoBehaviour {
 	
 	}
 
-	public virtual void OnTriggerEnter2D ( Collider2D iepure  ) 
+	public virtual void OnTriggerEnter2D ( Collider2D other  ) 
 	{
-		Destroy(iepure.gameObject);
+		Destroy(other.gameObject);
 	}
 
 }
