@@ -28,7 +28,7 @@ public class pizza : MonoBehaviour {
 	public GUIText game_over_best;
 	public GUIText game_over_best_shadow;
 	public GameObject game_over;
-	public GameObject[] zombii;
+	public GameObject[] zombies;
 	public GameObject newhigh;
 	public loading cscript;
 	public bool OTWait = true;
@@ -52,10 +52,10 @@ public class pizza : MonoBehaviour {
 				StartCoroutine(Wait(1.5f));
 			}
 			script.enabled = false;
-			zombii = GameObject.FindGameObjectsWithTag("Zombie");
-			for (int i = 0; i < zombii.Length; i++) 
+			zombies = GameObject.FindGameObjectsWithTag("Zombie");
+			for (int i = 0; i < zombies.Length; i++) 
 			{
-				Destroy(zombii[i]);
+				Destroy(zombies[i]);
 			}
 			if(Input.touchCount == 1)
 			{
